@@ -1,7 +1,5 @@
 using System.Drawing;
 using Rendario.Common;
-using Rendario.Imaging.RawImage;
-using Rendario.Imaging.RIPL;
 using Rendario.Stitching.Algorithms;
 using Rendario.Stitching.Types;
 

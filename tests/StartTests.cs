@@ -1,0 +1,33 @@
+using System.Windows.Forms;
+using Xunit;
+
+namespace Rendario.Stitching.PerformanceTester.Tests
+{
+    public class StartTests
+    {
+        private static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        [Fact]
+        public void FormComesUpWithListsFilledAndSwitchesEngines()
+        {
+            using (MainForm form = new MainForm())
+            {
+                Assert.Equal("Stitching Performance Tester", form.Text);
+                Assert.Equal(TileSizes.Presets.Length, Find<ComboBox>(form, "uiTileSize").Items.Count);
+                Assert.Equal(2, Find<ComboBox>(form, "uiAlignerTypes").Items.Count);
+                Assert.Equal(4, Find<ComboBox>(form, "uiBlenderTypes").Items.Count);
+                PropertyGrid aligner = Find<PropertyGrid>(form, "propertyGridAligner");
+                Assert.Same(Find<ComboBox>(form, "uiAlignerTypes").Items[0], aligner.SelectedObject);
+                Assert.NotNull(Find<PropertyGrid>(form, "propertyGridBlender").SelectedObject);
+
+                Find<RadioButton>(form, "uiServiceEngine").Checked = true;
+                Assert.Null(aligner.SelectedObject);
+                Find<RadioButton>(form, "uiInternalEngine").Checked = true;
+                Assert.NotNull(aligner.SelectedObject);
+            }
+        }
+    }
+}
