@@ -173,6 +173,39 @@ namespace Rendario.Stitching.PerformanceTester
             SubscribeToBlender(_blender);
         }
 
+        /// <summary>
+        /// Aligns a synthetic tile set on the aligner runner's background thread; TestFinished
+        /// tells when it is done.
+        /// </summary>
+        public void TestAlignment(TestParams testSettings)
+        {
+            ThrowIfRunning();
+            InitProps();
+
+            TileSet tileSet = PrepareTileSet(testSettings);
+            PrepareAligner(tileSet);
+            PrepareAlignerRunner();
+
+            AlignerRunner.RunAsynchronously();
+        }
+
+        /// <summary>
+        /// Places the tiles with DoFakeAlignment, then blends them into the chosen output on the
+        /// blender runner's background thread.
+        /// </summary>
+        public void TestBlending(TestParams testSettings, string outputFileName, BlendingOutputType blendingOutputType)
+        {
+            ThrowIfRunning();
+            InitProps();
+
+            TileSet tileSet = PrepareTileSet(testSettings);
+            DoFakeAlignment(tileSet);
+            PrepareBlender(tileSet, outputFileName, blendingOutputType);
+            PrepareBlenderRunner();
+
+            BlenderRunner.RunAsynchronously();
+        }
+
         #endregion
 
         #region Aligner and blender management

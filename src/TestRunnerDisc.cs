@@ -297,6 +297,30 @@ namespace Rendario.Stitching.PerformanceTester
             }
         }
 
+        public void TestAlignment(TestParams testSettings)
+        {
+            abort = false;
+            ThrowIfRunning();
+            InitProps();
+            TileSet tileSet = PrepareTileSet(testSettings);
+            PrepareAligner(tileSet);
+            PrepareAlignerRunner();
+            AlignerRunner.RunAsynchronously();
+        }
+
+        public void TestBlending(TestParams testSettings, string outputFileName, BlendingOutputType blendingOutputType)
+        {
+            abort = false;
+            ThrowIfRunning();
+            InitProps();
+            TileSet tileSet = PrepareTileSet(testSettings);
+            // The tiles are placed without a real alignment pass before they are blended.
+            DoFakeAlignment(tileSet);
+            PrepareBlender(tileSet, outputFileName, blendingOutputType);
+            PrepareBlenderRunner();
+            BlenderRunner.RunAsynchronously();
+        }
+
         private bool abort;
 
         public void Abort()
