@@ -180,11 +180,12 @@ namespace Rendario.Stitching.PerformanceTester
 
         /// <summary>
         /// Hours are total hours, so a span over a day keeps counting, e.g. 1 day 2 h 3 min 4.5 s
-        /// gives "26:03:04.500". The last part is the whole millisecond count.
+        /// gives "26:03:04.500". The last part is the milliseconds in three digits, so 4.005 s
+        /// ends in "04.005".
         /// </summary>
         private string FormatTimeSpan(TimeSpan ts)
         {
-            return string.Format("{0:00}:{1:00}:{2:00}.{3:0}", (int)ts.TotalHours, ts.Minutes, ts.Seconds,
+            return string.Format("{0:00}:{1:00}:{2:00}.{3:000}", (int)ts.TotalHours, ts.Minutes, ts.Seconds,
                 ts.Milliseconds);
         }
 

@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -27,6 +29,17 @@ namespace Rendario.Stitching.PerformanceTester.Tests
                 Assert.Null(aligner.SelectedObject);
                 Find<RadioButton>(form, "uiInternalEngine").Checked = true;
                 Assert.NotNull(aligner.SelectedObject);
+            }
+        }
+
+        [Fact]
+        public void ElapsedTimeShowsThreeDigitsOfMilliseconds()
+        {
+            MethodInfo format = typeof(MainForm).GetMethod("FormatTimeSpan", BindingFlags.NonPublic | BindingFlags.Instance);
+            using (MainForm form = new MainForm())
+            {
+                Assert.Equal("00:00:04.005", format.Invoke(form, new object[] { TimeSpan.FromMilliseconds(4005) }));
+                Assert.Equal("26:03:04.500", format.Invoke(form, new object[] { new TimeSpan(1, 2, 3, 4, 500) }));
             }
         }
     }

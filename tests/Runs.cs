@@ -1,0 +1,40 @@
+using System;
+using System.Drawing;
+using System.Threading;
+using Xunit;
+
+// One window at a time: Mono's drawing library is not safe to use from several threads at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Rendario.Stitching.PerformanceTester.Tests
+{
+    internal static class Runs
+    {
+        public static TestParams Grid(int rows, int columns, Size tileSize)
+        {
+            return new TestParams
+            {
+                NumberOfRows = rows,
+                NumberOfColumns = columns,
+                TileSize = tileSize,
+                OverlapPercentageX = 10,
+                OverlapPercentageY = 10
+            };
+        }
+
+        /// <summary>
+        /// Starts a test and waits for its TestFinished.
+        /// </summary>
+        public static void StartAndWait(ITestRunner runner, Action<ITestRunner> start)
+        {
+            using (ManualResetEventSlim finished = new ManualResetEventSlim())
+            {
+                EventHandler handler = (sender, e) => finished.Set();
+                runner.TestFinished += handler;
+                start(runner);
+                Assert.True(finished.Wait(TimeSpan.FromMinutes(2)), "TestFinished did not come");
+                runner.TestFinished -= handler;
+            }
+        }
+    }
+}
