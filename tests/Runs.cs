@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -35,6 +36,16 @@ namespace Rendario.Stitching.PerformanceTester.Tests
                 Assert.True(finished.Wait(TimeSpan.FromMinutes(2)), "TestFinished did not come");
                 runner.TestFinished -= handler;
             }
+        }
+
+        /// <summary>
+        /// The canvas size from the runner's "Size = W x H pixels" message.
+        /// </summary>
+        public static Size ReportedSize(ITestRunner runner)
+        {
+            Match size = Regex.Match(runner.Message, @"^Size = (\d+) x (\d+) pixels$");
+            Assert.True(size.Success, runner.Message);
+            return new Size(int.Parse(size.Groups[1].Value), int.Parse(size.Groups[2].Value));
         }
     }
 }
