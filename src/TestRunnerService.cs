@@ -17,8 +17,9 @@ namespace Rendario.Stitching.PerformanceTester
 {
     /// <summary>
     /// Runs one test at a time on a BackgroundWorker. ProgressChanged, StateChanged and
-    /// TestFinished are raised from the worker thread, so UI handlers must marshal to the UI thread
-    /// themselves.
+    /// TestFinished are raised from the worker thread (for a test that failed outside the inner
+    /// try, from the thread the worker reports completion on), so UI handlers must marshal to the
+    /// UI thread themselves.
     /// </summary>
     internal class TestRunnerService : ITestRunner
     {
@@ -159,6 +160,7 @@ namespace Rendario.Stitching.PerformanceTester
                 OnStateChanged();
                 OnTestFinished();
             };
+            workerThread.RunWorkerCompleted += WorkerThread_RunWorkerCompleted;
             workerThread.RunWorkerAsync();
         }
 
@@ -258,7 +260,23 @@ namespace Rendario.Stitching.PerformanceTester
                 OnStateChanged();
                 OnTestFinished();
             };
+            workerThread.RunWorkerCompleted += WorkerThread_RunWorkerCompleted;
             workerThread.RunWorkerAsync();
+        }
+
+        /// <summary>
+        /// An exception that leaves the worker outside its inner try lands here; the test then
+        /// ends through TestFinished with that exception.
+        /// </summary>
+        private void WorkerThread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+            {
+                Exception = e.Error;
+                IsBusy = false;
+                OnStateChanged();
+                OnTestFinished();
+            }
         }
 
         public void Abort()
