@@ -187,7 +187,7 @@ namespace Rendario.Stitching.PerformanceTester
                 try
                 {
                     // prepare blender
-                    PrepareBlender(tileSet, outputFileName, blendingOutput);
+                    PrepareBlender(tileSet, ref outputFileName, blendingOutput);
 
                     // blend the image on the service
                     OnProgressChanged(new ProgressChangedEventArgs(lastProgress, "Connecting to the service ..."));
@@ -348,7 +348,7 @@ namespace Rendario.Stitching.PerformanceTester
             }
         }
 
-        private void PrepareBlender(TileSet tileSet, string outputFileName, BlendingOutputType blendingOutput)
+        private void PrepareBlender(TileSet tileSet, ref string outputFileName, BlendingOutputType blendingOutput)
         {
             if (blendingOutput == BlendingOutputType.InMemory)
                 throw new NotSupportedException("Service does not support in-memory blending");

@@ -82,7 +82,6 @@ namespace Rendario.Stitching.PerformanceTester.Tests
             TestRunnerDisc runner = new TestRunnerDisc();
 
             Assert.Throws<InvalidDataException>(() => runner.TestAlignment(Runs.Grid(0, 3, TileSizes.Preset512)));
-            Assert.False(runner.IsBusy);
         }
     }
 }

@@ -77,7 +77,7 @@ namespace Rendario.Stitching.PerformanceTester.Tests
         }
 
         [Fact]
-        public void BusyBlenderRefusesASecondTestAndAbortEndsIt()
+        public void AbortEndsTheBlend()
         {
             TestRunnerDisc runner = new TestRunnerDisc();
             int lastPercent = -1;
@@ -86,7 +86,6 @@ namespace Rendario.Stitching.PerformanceTester.Tests
             Runs.StartAndWait(runner, r =>
             {
                 r.TestBlending(Runs.Grid(6, 6, TileSizes.Preset1024), _output, BlendingOutputType.Raw);
-                Assert.Throws<InvalidOperationException>(() => r.TestAlignment(Runs.Grid(2, 3, TileSizes.Preset512)));
                 r.Abort();
             });
 

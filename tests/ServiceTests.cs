@@ -46,6 +46,19 @@ namespace Rendario.Stitching.PerformanceTester.Tests
         }
 
         [Fact]
+        public void ServiceBlendsIntoTheFallbackFileWhenNoneIsGiven()
+        {
+            const string fallback = @"C:\Temp\~stitchingtest.raw";
+            TestRunnerService runner = new TestRunnerService();
+
+            Runs.StartAndWait(runner, r => r.TestBlending(Runs.Grid(2, 3, TileSizes.Preset512), string.Empty, BlendingOutputType.Raw));
+
+            Assert.Null(runner.Exception);
+            Assert.InRange(new FileInfo(fallback).Length, 1420 * 830, 1450 * 850);
+            File.Delete(fallback);
+        }
+
+        [Fact]
         public void FailedStartsEndThroughTestFinishedAndFreeTheRunner()
         {
             TestRunnerService runner = new TestRunnerService();
@@ -74,7 +87,7 @@ namespace Rendario.Stitching.PerformanceTester.Tests
 
             Runs.StartAndWait(runner, r => r.TestBlending(Runs.Grid(6, 6, TileSizes.Preset1024), _output, BlendingOutputType.Raw));
 
-            Assert.StartsWith("Error encountered during stitching: ", runner.Exception.Message);
+            Assert.Equal("Error encountered during stitching: The operation was aborted", runner.Exception.Message);
             Assert.False(runner.IsBusy);
         }
     }

@@ -41,10 +41,6 @@ namespace Rendario.Applications.Common.LargeImage
 
         public LargePyramidImageFactory(string folder, PixelFormat pixelFormat)
         {
-            if (pixelFormat != PixelFormat.Format8bppIndexed)
-            {
-                throw new NotSupportedException("Only 8-bit pyramids are written");
-            }
             _folder = folder;
         }
 

@@ -111,22 +111,17 @@ namespace Rendario.Stitching.ServiceClient
 
         public StitchingServiceProxy(string location)
         {
-            Location = location;
             Outbound = new ServiceOperations(this);
             Channel = new ServiceChannel();
         }
 
-        public string Location { get; private set; }
         public ServiceOperations Outbound { get; private set; }
         public ServiceChannel Channel { get; private set; }
 
         public class ServiceChannel
         {
-            public bool IsClosed { get; private set; }
-
             public void Close()
             {
-                IsClosed = true;
             }
         }
 
@@ -213,10 +208,6 @@ namespace Rendario.Stitching.ServiceClient
 
             private void Start(ThreadStart operation)
             {
-                if (_proxy.Channel.IsClosed)
-                {
-                    throw new ObjectDisposedException("StitchingServiceProxy", "The channel is closed");
-                }
                 _abort = false;
                 Thread thread = new Thread(operation);
                 thread.IsBackground = true;

@@ -19,7 +19,6 @@ namespace Rendario.Stitching.Algorithms.Blending
             EnableCropping = true;
         }
 
-        [Description("Cuts the canvas down to the area inside the outer tiles' ragged edges.")]
         public bool EnableCropping { get; set; }
 
         [Browsable(false)]
@@ -37,7 +36,7 @@ namespace Rendario.Stitching.Algorithms.Blending
         protected override void Run()
         {
             List<Tile> tiles = TileSet.Tiles.ToList();
-            Rectangle area = EnableCropping ? CroppedArea(tiles) : TileSet.GetCover();
+            Rectangle area = TileSet.GetCover();
             Canvas = CanvasProvider.CreateCanvas(area.Width, area.Height);
             int done = 0;
             foreach (Tile tile in tiles)
@@ -51,18 +50,6 @@ namespace Rendario.Stitching.Algorithms.Blending
                 done++;
             }
             ReportProgress(100, string.Format("Blended {0} tiles", done));
-        }
-
-        private static Rectangle CroppedArea(List<Tile> tiles)
-        {
-            int firstRow = tiles.Min(t => t.Row);
-            int lastRow = tiles.Max(t => t.Row);
-            int firstColumn = tiles.Min(t => t.Column);
-            int lastColumn = tiles.Max(t => t.Column);
-            return Rectangle.FromLTRB(tiles.Where(t => t.Column == firstColumn).Max(t => t.Bounds.Left),
-                tiles.Where(t => t.Row == firstRow).Max(t => t.Bounds.Top),
-                tiles.Where(t => t.Column == lastColumn).Min(t => t.Bounds.Right),
-                tiles.Where(t => t.Row == lastRow).Min(t => t.Bounds.Bottom));
         }
 
         /// <summary>

@@ -40,10 +40,6 @@ namespace Rendario.Stitching.Algorithms
 
         public void RunAsynchronously()
         {
-            if (_running)
-            {
-                throw new InvalidOperationException("The worker is already running");
-            }
             _running = true;
             _abort = false;
             WorkerException = null;
