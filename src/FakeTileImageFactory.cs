@@ -76,6 +76,7 @@ namespace Rendario.Stitching.PerformanceTester
                     encoding = RawImage.Encoding.ARGB;
                     break;
                 default:
+                    unfinishedImage.Dispose();
                     throw new NotSupportedException("Unsupported image format");
             }
 

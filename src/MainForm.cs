@@ -305,9 +305,9 @@ namespace Rendario.Stitching.PerformanceTester
 
         private void uiTestAlignment_Click(object sender, EventArgs e)
         {
-            UpdateUiState(true);
-
             TestParams testParams = GetTestParamsFromUI();
+
+            UpdateUiState(true);
 
             UpdateLogOperationHeader("ALIGNING", testParams);
 
@@ -316,9 +316,9 @@ namespace Rendario.Stitching.PerformanceTester
 
         private void uiTestBlending_Click(object sender, EventArgs e)
         {
-            UpdateUiState(true);
-
             TestParams testParams = GetTestParamsFromUI();
+
+            UpdateUiState(true);
 
             string blendingPath;
             string operationName;

@@ -43,6 +43,8 @@ namespace Rendario.Stitching.PerformanceTester
             }
         }
 
+        private Stream _outputStream = null;
+
         public TimeSpan ExecutionTime
         {
             get;
@@ -355,6 +357,10 @@ namespace Rendario.Stitching.PerformanceTester
 
                 Blender.Canvas.Close();
             }
+            else if (_outputStream != null)
+            {
+                _outputStream.Close();
+            }
 
             ExecutionTime = BlenderRunner.ExecutionTime;
             Exception = BlenderRunner.WorkerException;
@@ -501,7 +507,6 @@ namespace Rendario.Stitching.PerformanceTester
             Blender.TileSet = tileSet;
             Blender.TileImageProvider = GetImageProvider(tileSet);
 
-            Stream stm;
             Stream memStm;
 
             switch (blendingOutput)
@@ -520,9 +525,10 @@ namespace Rendario.Stitching.PerformanceTester
                     {
                         File.Delete(outputFileName);
                     }
-                    // The file stream is handed to the canvas factory and is not closed here.
-                    stm = new FileStream(outputFileName, FileMode.CreateNew);
-                    Blender.CanvasProvider = new LargeStreamImageFactory(stm);
+                    // The file stream is handed to the canvas factory and is not closed here;
+                    // WorkerEnded closes it when no canvas was made.
+                    _outputStream = new FileStream(outputFileName, FileMode.CreateNew);
+                    Blender.CanvasProvider = new LargeStreamImageFactory(_outputStream);
                     break;
                 case BlendingOutputType.InMemory:
                     memStm = new MemoryStream();

@@ -41,6 +41,8 @@ namespace Rendario.Stitching.PerformanceTester
             set { SetBlender(value); }
         }
 
+        Stream _outputStream;
+
         public TimeSpan ExecutionTime { get; private set; }
 
         private TileSetWorkerRunner AlignerRunner { get; set; }
@@ -234,6 +236,10 @@ namespace Rendario.Stitching.PerformanceTester
                 Message = string.Format("Size = {0} x {1} pixels", Blender.Canvas.Width, Blender.Canvas.Height);
                 Blender.Canvas.Close();
             }
+            else if (_outputStream != null)
+            {
+                _outputStream.Close();
+            }
             ExecutionTime = BlenderRunner.ExecutionTime;
             Exception = BlenderRunner.WorkerException;
             CleanAfterTileset(BlenderRunner.TileSetWorker.TileSet);
@@ -361,6 +367,11 @@ namespace Rendario.Stitching.PerformanceTester
             // reference below is disposed.
             fakeFactory.CacheSize = 0;
             Tile first = tileSet.Tiles.FirstTile;
+            // A sparse set can lose every tile, and then there is no file to write.
+            if (first == null)
+            {
+                return;
+            }
             using (Reference<RawImage> image = fakeFactory.GetImage(first))
             {
                 // The first tile must be written before the loop, because every other tile is
@@ -424,9 +435,9 @@ namespace Rendario.Stitching.PerformanceTester
                         File.Delete(outputFileName);
                     }
                     // The stream stays open after this method returns; the canvas built on it is
-                    // closed when blending ends.
-                    Stream fileStream = new FileStream(outputFileName, FileMode.CreateNew);
-                    Blender.CanvasProvider = new LargeStreamImageFactory(fileStream);
+                    // closed when blending ends, or the stream itself when no canvas was made.
+                    _outputStream = new FileStream(outputFileName, FileMode.CreateNew);
+                    Blender.CanvasProvider = new LargeStreamImageFactory(_outputStream);
                     break;
                 case BlendingOutputType.InMemory:
                     Stream memoryStream = new MemoryStream();

@@ -78,10 +78,9 @@ namespace Rendario.Stitching.PerformanceTester
 
         public void TestAlignment(TestParams testSettings)
         {
-            abort = false;
-            
             // A second start while a test is running throws here, before any state changes.
             ThrowIfRunning();
+            abort = false;
             IsBusy = true;
             OnStateChanged();
             Exception = null;
@@ -166,9 +165,8 @@ namespace Rendario.Stitching.PerformanceTester
 
         public void TestBlending(TestParams testSettings, string outputFileName, BlendingOutputType blendingOutput)
         {
-            abort = false;
-
             ThrowIfRunning();
+            abort = false;
             IsBusy = true;
             OnStateChanged();
             Exception = null;
@@ -182,10 +180,11 @@ namespace Rendario.Stitching.PerformanceTester
                 OnProgressChanged(new ProgressChangedEventArgs(0, "Preparing a test tile set ..."));
                 TileSet tileSet = PrepareTileSet(testSettings);
 
-                // make the tiles aligned
-                TestRunner.DoFakeAlignment(tileSet);
                 try
                 {
+                    // make the tiles aligned
+                    TestRunner.DoFakeAlignment(tileSet);
+
                     // prepare blender
                     PrepareBlender(tileSet, ref outputFileName, blendingOutput);
 
@@ -330,6 +329,9 @@ namespace Rendario.Stitching.PerformanceTester
             // of zero keeps that single image out of the factory cache.
             var tileProvider = new FakeTileImageFactory(tileSet.TileSize, PixelFormat.Format8bppIndexed) {CacheSize = 0};
             Tile firstTile = tileSet.Tiles.FirstTile;
+            // A sparse set can lose every tile, and then there is no file to write.
+            if (firstTile == null)
+                return;
 
             using(Reference<Imaging.RawImage> imageRef = tileProvider.GetImage(firstTile))
             {

@@ -71,6 +71,37 @@ namespace Rendario.Stitching.PerformanceTester.Tests
             Assert.IsType<NotSupportedException>(runner.Exception);
             Assert.Equal("Service does not support in-memory blending", runner.Exception.Message);
             Assert.False(runner.IsBusy);
+
+            // A negative overlap fails the fake alignment after the tile files are written.
+            string[] folders = Directory.GetDirectories(Path.GetTempPath());
+            TestParams negativeOverlap = Runs.Grid(2, 3, TileSizes.Preset512);
+            negativeOverlap.OverlapPercentageX = -10;
+            Runs.StartAndWait(runner, r => r.TestBlending(negativeOverlap, _output, BlendingOutputType.Raw));
+            Assert.IsType<ArgumentOutOfRangeException>(runner.Exception);
+            Assert.False(runner.IsBusy);
+            Assert.Equal(folders, Directory.GetDirectories(Path.GetTempPath()));
+        }
+
+        [Fact]
+        public void RefusedSecondStartKeepsTheAbort()
+        {
+            TestRunnerService runner = new TestRunnerService();
+            List<string> messages = new List<string>();
+            Exception refused = null;
+            runner.ProgressChanged += (sender, e) =>
+            {
+                messages.Add(e.UserState as string);
+                if ("Connecting to the service ..." == e.UserState as string)
+                {
+                    runner.Abort();
+                    refused = Record.Exception(() => runner.TestAlignment(Runs.Grid(2, 3, TileSizes.Preset512)));
+                }
+            };
+
+            Runs.StartAndWait(runner, r => r.TestAlignment(Runs.Grid(2, 3, TileSizes.Preset512)));
+
+            Assert.IsType<InvalidOperationException>(refused);
+            Assert.DoesNotContain(messages, m => m != null && m.StartsWith("Registering tile "));
         }
 
         [Fact]

@@ -33,6 +33,23 @@ namespace Rendario.Stitching.PerformanceTester.Tests
         }
 
         [Fact]
+        public void UnreadableTileSetLeavesTheTestButtonsEnabled()
+        {
+            using (MainForm form = new MainForm())
+            {
+                Find<TextBox>(form, "uiNumRows").Text = "ten";
+                foreach (string handler in new[] { "uiTestAlignment_Click", "uiTestBlending_Click" })
+                {
+                    MethodInfo click = typeof(MainForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
+                    TargetInvocationException error = Assert.Throws<TargetInvocationException>(() => click.Invoke(form, new object[] { null, EventArgs.Empty }));
+                    Assert.IsType<FormatException>(error.InnerException);
+                    Assert.True(Find<Button>(form, "uiTestAlignment").Enabled);
+                    Assert.True(Find<Button>(form, "uiTestBlending").Enabled);
+                }
+            }
+        }
+
+        [Fact]
         public void ElapsedTimeShowsThreeDigitsOfMilliseconds()
         {
             MethodInfo format = typeof(MainForm).GetMethod("FormatTimeSpan", BindingFlags.NonPublic | BindingFlags.Instance);
