@@ -97,11 +97,7 @@ namespace Rendario.Stitching.PerformanceTester
 
         protected override RawImage GetImageWhenNotInCache(Tile tile)
         {
-            RawImage img;
-
-            img = CreateStubImage(_imageFormat, _imageSize);
-
-            return img;
+            return CreateStubImage(_imageFormat, _imageSize);
         }
 
     }

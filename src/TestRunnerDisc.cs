@@ -290,13 +290,13 @@ namespace Rendario.Stitching.PerformanceTester
             // tile at 0.2 overlap gives dx = 25, so x falls in -25..24. With a zero overlap dx is
             // 0 and Random.Next(0) returns 0, so tiles stay unshifted.
             int dx = (int) (tileSize.Width * tileSet.OverlapX / 8);
-            int dy = (int) (tileSet.TileSize.Height * tileSet.OverlapY / 8);
+            int dy = (int) (tileSize.Height * tileSet.OverlapY / 8);
             foreach(Tile tile in tileSet.Tiles)
             {
                 int x = rand.Next(2 * dx) - dx;
                 int y = rand.Next(2 * dy) - dy;
                 PointF point = tile.PositioningDetails.UnalignedPosition;
-                PointF positionedPos = new PointF(point.X + x, tile.PositioningDetails.UnalignedPosition.Y + y);
+                PointF positionedPos = new PointF(point.X + x, point.Y + y);
                 // Each tile gets its unaligned position plus the offset as its calculated
                 // position, so blending can run without a real alignment pass.
                 tile.PositioningDetails.SetToCalculated(positionedPos, true);
@@ -519,9 +519,7 @@ namespace Rendario.Stitching.PerformanceTester
         {
             // Each call builds a new provider with a memory limit of 130 MiB, that is 136314880
             // bytes.
-            int memLimit = 130 * 1024 * 1024;
-            ITileImageFactory provider = new TileImageFactory((long) memLimit);
-            return provider;
+            return new TileImageFactory(130 * 1024 * 1024);
         }
 
         private void ThrowIfRunning()

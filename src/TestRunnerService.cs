@@ -447,8 +447,7 @@ namespace Rendario.Stitching.PerformanceTester
                 throw;
             }
 
-            var result = new StitchingServiceProxy(stitchingServiceLocation);
-            return result;
+            return new StitchingServiceProxy(stitchingServiceLocation);
         }
     }
 }
